@@ -30,9 +30,11 @@ public class start_ButtonController : MonoBehaviour {
     // If the mouse clicks on it, the corresponding behaviour is executed.
     void OnMouseDown()
     {        
-        // Only type 0 (start) and type 3 (exit) respond to clicks; other types do nothing.
+        // Type 0 (start), type 2 (credits) and type 3 (exit) respond to clicks.
         if(bt_type == 0)
             b_gameCont.PrepareStart();
+        else if(bt_type == 2)
+            b_gameCont.GotoCredits();
         else if(bt_type == 3)
             b_gameCont.ExitGame();
     }

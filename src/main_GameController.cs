@@ -572,12 +572,7 @@ public class main_GameController : MonoBehaviour {
             if (pt_actualpoints < 0) {
                 pt_actualpoints = 0;
             }
-            // The label is refreshed only while the score is above zero. When a hit clamps the
-            // score to 0, the text keeps its previous value.
-            if (pt_actualpoints > 0.1)
-            {
-                gp_playerPoints.text = pt_actualpoints.ToString();
-            }
+            gp_playerPoints.text = pt_actualpoints.ToString();
             sf_source.PlayOneShot(sf_bullHit, sf_vol);
         }
     }
@@ -809,9 +804,8 @@ public class main_GameController : MonoBehaviour {
     }
 
     public void endGame(bool lostgame) {
-        // The int Range excludes 6, so the values are 1 to 5 and the last else branch is never
-        // reached.
-        int random = Random.Range(1, 6);
+        // The int Range excludes its max, so the values are 1 to 6, one for each message.
+        int random = Random.Range(1, 7);
         string ending = "Pfft.";
         //Losing the game
         if (lostgame) {

@@ -256,7 +256,7 @@ public class main_PlayerController : MonoBehaviour {
                         // and the normal four-direction path ignores it.
                         int _ = -1;
                         if (b_capeType.PowerUp.Flaunt)
-                            _ = Random.Range(1, 6);
+                            _ = Random.Range(1, 7);
                         prepareFlauntSeq(b_capeType.PowerUp.Flaunt, _);
                     }
                 }
@@ -696,7 +696,7 @@ public class main_PlayerController : MonoBehaviour {
     /// <summary>
     /// Builds the direction list the player must enter while holding ButtonB. The length is
     /// fl_sequenceBase plus max stamina, so fuller health means longer sequences. The loop below
-    /// adds _length + 1 entries: Torero with 6 max stamina gives 3+6=9, capped at 8, so 9 entries.
+    /// adds _length + 1 entries: Torero with 6 max stamina gives 3+6=9, so 10 entries.
     /// </summary>
     void prepareFlauntSeq(bool Ceremony, int choose)
     {
@@ -706,14 +706,12 @@ public class main_PlayerController : MonoBehaviour {
         string[] _direction = null;
         if (!Ceremony)
         {
-            if (_length > 8) { _length = 8; }
+            if (_length > 9) { _length = 9; }
             _direction = new string[4] { "UP", "DOWN", "LEFT", "RIGHT" };
         }
         else
         {
-            // Ceremony draws from only two directions, picked by choose in 1..6. Random.Range(1,
-            // 6) with ints excludes 6, so the LEFT/RIGHT pair is never chosen by the caller in
-            // Update.
+            // Ceremony draws from only two directions, picked by choose in 1..6.
             if (_length > 6) { _length = 6; }
 
             if (choose == -1) { Debug.Log("Error: Cannot initialize Flaunt Sequence."); return; }
@@ -729,8 +727,7 @@ public class main_PlayerController : MonoBehaviour {
         int _power = Random.Range(0, 10); //Penguin Power 10%
 
         System.Collections.Generic.List<string> _sequ = new System.Collections.Generic.List<string>(_length);
-        // _length is capped at 8 or 6 just above, so it can never be 9 here and this fixed
-        // eight-entry branch does not run.
+        // Only a full four-direction sequence (length 9) can get this fixed eight-entry one.
         if (_length == 9 && _power == 5) //If Penguin Power It is. Triple Amount!
         {
             System.Collections.Generic.List<string> _strg = new System.Collections.Generic.List<string>(_length);
@@ -783,20 +780,18 @@ public class main_PlayerController : MonoBehaviour {
             //Sequence & Indicators:
                 int _1 = 1;
                 int _para = 0;
-                // Shifts the array left by one. The last slot is rewritten to "DONE" each pass.
-                // When _1 reaches Length, the copy reads one past the end, so the guard has to
-                // hold _1 below Length for this to work.
+                // Shifts the array left by one, then marks the emptied last slot "DONE".
                 for (int i = 0; i < fl_sequence.Length; i++)
                 {
                     if (_1 <= fl_sequence.Length)
                     {
                         fl_sequence[_para] = fl_sequence[_1];
-                        fl_sequence[fl_sequence.Length - 1] = "DONE";
                         _para = i;
                         _1 = _para + 1;
 
                     }
                 }
+                fl_sequence[fl_sequence.Length - 1] = "DONE";
 
                 // Entry 1 is read below only while entry 0 is a real direction. The shift leaves
                 // at least one "DONE" at the end, so index 1 exists whenever the length is 2 or
@@ -1063,9 +1058,8 @@ public class main_PlayerController : MonoBehaviour {
             sp_cpStamina = 4;
             if (sp_mxStamina > sp_cpStamina)
             {
-                // The bound is inclusive and re-read each pass while the value drops. Example: max
-                // 6 and cap 4 give passes at i=0 (6>=0) and i=1 (5>=1), ending at 4.
-                for (int i = 0; i <= sp_mxStamina - sp_cpStamina; i++)
+                // One pass a point until the cap. Example: max 6 and cap 4 give two passes.
+                while (sp_mxStamina > sp_cpStamina)
                 {
                     sp_mxStamina--;
                     b_gameCont.updateMaxStam(sp_mxStamina, true);
@@ -1073,7 +1067,7 @@ public class main_PlayerController : MonoBehaviour {
             }
             if (sp_reStamina > sp_cpStamina)
             {
-                for (int i = 0; i <= sp_reStamina - sp_cpStamina; i++)
+                while (sp_reStamina > sp_cpStamina)
                 {
                     sp_reStamina--;
                     b_gameCont.updateStamina(sp_reStamina, true);
@@ -1095,7 +1089,7 @@ public class main_PlayerController : MonoBehaviour {
             sp_cpStamina = 2;
             if (sp_mxStamina > sp_cpStamina)
             {
-                for (int i = 0; i <= sp_mxStamina - sp_cpStamina; i++)
+                while (sp_mxStamina > sp_cpStamina)
                 {
                     sp_mxStamina -= 1;
                     b_gameCont.updateMaxStam(sp_mxStamina, true);
@@ -1103,7 +1097,7 @@ public class main_PlayerController : MonoBehaviour {
             }
             if (sp_reStamina > sp_cpStamina)
             {
-                for (int i = 0; i <= sp_reStamina - sp_cpStamina; i++)
+                while (sp_reStamina > sp_cpStamina)
                 {
                     sp_reStamina -= 1;
                     b_gameCont.updateStamina(sp_reStamina, true);
@@ -1130,13 +1124,14 @@ public class main_PlayerController : MonoBehaviour {
     {
         if (check) 
         {
+            // deltaTime is 0 while paused, so this lock holds until unpausing.
             b_ignoreInput = true;
+            b_quicktime = 0.1f;
         }
         else
         {
             // Both branches lock input. Unpausing adds a 0.1 s lockout that Update counts down, so
-            // the unpause press is not read as gameplay input. While paused, b_quicktime keeps
-            // whatever value it had.
+            // the unpause press is not read as gameplay input.
             b_ignoreInput = true;
             b_quicktime = 0.1f;
         }

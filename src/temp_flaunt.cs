@@ -158,11 +158,11 @@ public class temp_flaunt : MonoBehaviour
                 if(cp2 <= Sequence.Length)
                 {
                     Sequence[cp1] = Sequence[cp2];
-                    Sequence[Sequence.Length - 1] = "DONE";
                     cp1 = ctr;
                     cp2 = cp1 + 1;
                 }
             }
+            Sequence[Sequence.Length - 1] = "DONE";
 
             // When DONE reaches the front every step was matched: the success count rises and
             // input stops until A builds a longer sequence.

@@ -658,13 +658,13 @@ public class tutorial_playerController : MonoBehaviour
                 if (l <= fl_sequence.Length)
                 {
                     fl_sequence[s] = fl_sequence[l];
-                    fl_sequence[fl_sequence.Length - 1] = "DONE";
                     s = p;
                     l = s + 1;
                     Instantiate(fl_flowers, transform.position, Quaternion.identity);
                     Debug.Log(fl_sequence[s]);
                 }
             }
+            fl_sequence[fl_sequence.Length - 1] = "DONE";
 
             fl_wait = 0.3f;
             fl_awaitinput = false;

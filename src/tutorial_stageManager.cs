@@ -340,8 +340,8 @@ public class tutorial_stageManager : MonoBehaviour {
             }
         }
         // The last stage has no following tag, so its length comes from end, the index just before
-        // ---TUTORIAL-END. With msg_counter 20 and end 24 it holds 4 lines (20 to 23).
-        tt_stages[stage_count].stg_Messages = new string[(end) - msg_counter];
+        // ---TUTORIAL-END. With msg_counter 20 and end 24 it holds 5 lines (20 to 24).
+        tt_stages[stage_count].stg_Messages = new string[(end) - msg_counter + 1];
         for (int x = 0; x < tt_stages[stage_count].stg_Messages.Length; x++) {
             tt_stages[stage_count].stg_Messages[x] = lines[msg_counter + x];
         }
