@@ -19,24 +19,27 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
     }
 
-    /// <summary>Draws nothing; a change of its sprite or of enabled is written to the console.</summary>
+    /// <summary>
+    /// Draws nothing; a change of its sprite or of enabled, as it stands at the end of a frame, is
+    /// written to the console.
+    /// </summary>
     public class SpriteRenderer : Component
     {
-        Sprite shown;
-        bool isEnabled = true;
+        Sprite shown, reportedSprite;
+        bool isEnabled = true, reportedEnabled = true;
         public Color color = Color.white;
         public bool flipX;
         public int sortingOrder;
 
-        public Sprite sprite
+        public Sprite sprite { get => shown; set { shown = value; Engine.redrawn.Add(this); } }
+        public bool enabled { get => isEnabled; set { isEnabled = value; Engine.redrawn.Add(this); } }
+
+        internal void Report(bool quiet)
         {
-            get => shown;
-            set { if (shown != value) Engine.Line($"{name} sprite: {(value == null ? "none" : value.name)}"); shown = value; }
-        }
-        public bool enabled
-        {
-            get => isEnabled;
-            set { if (isEnabled != value) Engine.Line($"{name} {(value ? "shown" : "hidden")}"); isEnabled = value; }
+            if (!quiet && !ReferenceEquals(reportedSprite, shown)) Engine.Line($"{name} sprite: {(shown is null ? "none" : shown.name)}");
+            if (!quiet && reportedEnabled != isEnabled) Engine.Line($"{name} {(isEnabled ? "shown" : "hidden")}");
+            reportedSprite = shown;
+            reportedEnabled = isEnabled;
         }
     }
 

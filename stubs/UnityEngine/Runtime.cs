@@ -68,8 +68,9 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static readonly List<(string, string)> pointer = new List<(string, string)>();
         static double fixedDue;
+        internal static readonly HashSet<SpriteRenderer> redrawn = new HashSet<SpriteRenderer>();
         internal static string pendingScene, activeScene;
-        internal static bool quit;
+        internal static bool quit, building;
 
         /// <summary>Where the console lines go.</summary>
         public static TextWriter Log = Console.Out;
@@ -83,7 +84,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, layer setting and input, and starts Random again.</summary>
         public static void Reset()
         {
-            objects.Clear(); doomed.Clear(); touching.Clear(); pointer.Clear(); Scenes.Clear();
+            objects.Clear(); doomed.Clear(); touching.Clear(); pointer.Clear(); Scenes.Clear(); redrawn.Clear();
             Physics2D.ignored.Clear();
             Input.SetHeld(new string[0], 0, 0);
             Input.SetHeld(new string[0], 0, 0);
@@ -112,8 +113,11 @@ namespace UnityEngine
             touching.Clear();
             activeScene = name;
             Line("scene: " + name);
+            building = true;
             if (Scenes.TryGetValue(name, out Action build)) build();
             else Line("no such scene: " + name);
+            Redraw();
+            building = false;
         }
 
         static bool KeptParent(GameObject go)
@@ -150,12 +154,20 @@ namespace UnityEngine
             foreach (GameObject go in doomed) go.destroyed = true;
             doomed.Clear();
             objects.RemoveAll(go => go.destroyed);
+            Redraw();
             if (pendingScene != null)
             {
                 string name = pendingScene;
                 pendingScene = null;
                 LoadScene(name);
             }
+        }
+
+        /// <summary>Reports each sprite renderer changed this frame, unless a scene is being built.</summary>
+        static void Redraw()
+        {
+            foreach (SpriteRenderer r in redrawn) if (r.gameObject.InScene) r.Report(building);
+            redrawn.Clear();
         }
 
         static List<MonoBehaviour> Behaviours(GameObject go) => go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c);

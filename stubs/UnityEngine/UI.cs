@@ -10,12 +10,12 @@ namespace UnityEngine.UI
         public string text
         {
             get => shown;
-            set { if (shown != value) Engine.Line($"{name} text: {value.Replace("\n", "\\n")}"); shown = value; }
+            set { if (shown != value && !Engine.building) Engine.Line($"{name} text: {value.Replace("\n", "\\n")}"); shown = value; }
         }
         public override bool enabled
         {
             get => base.enabled;
-            set { if (base.enabled != value) Engine.Line($"{name} {(value ? "shown" : "hidden")}"); base.enabled = value; }
+            set { if (base.enabled != value && !Engine.building) Engine.Line($"{name} {(value ? "shown" : "hidden")}"); base.enabled = value; }
         }
     }
 }
