@@ -81,7 +81,7 @@ public class start_GameController : MonoBehaviour {
                     for(int ctr = 0; ctr < b_buttons.Length; ctr++)
                     {
                         if(!b_buttons[b_currentSelect].GetComponent<start_ButtonController>().bt_available)
-                            continue;
+                            b_currentSelect++;
                         else
                             continue;
                     }
