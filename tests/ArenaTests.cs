@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ArenaTests
+    {
+        static main_BullBehaviour Bull => Run.Get<main_BullBehaviour>("g_Bull");
+        static main_PlayerController Player => Run.Get<main_PlayerController>("g_Player");
+        static main_GameController Game => Run.Get<main_GameController>("_MainGame");
+        static string Points => Run.Get<Text>("Points").text;
+        static bool Shown(string name) => Run.Get<SpriteRenderer>(name).enabled;
+
+        /// <summary>The arena once the countdown is over and play has begun.</summary>
+        static Run Arena(params string[] input) => new Run("MainFile").Input("190").Input(input);
+
+        static void Clean(Run run) => Assert.DoesNotContain("exception in", run.Output);
+
+        /// <summary>Runs frames until done holds (for at most 20 s).</summary>
+        static void Until(Run run, Func<bool> done)
+        {
+            for (int i = 0; i < 1200 && !done(); i++) run.Input("1");
+        }
+
+        static GameObject[] Named(string name, string tag = "Untagged") =>
+            GameObject.FindGameObjectsWithTag(tag).Where(g => g.name == name).ToArray();
+
+        static GameObject Spawn(GameObject prefab, float x, float y) =>
+            UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
+
+        [Fact]
+        public void DayStartsWithACountdownThenBullyAndThePlayerComeAlive()
+        {
+            var run = new Run("MainFile").Input("150");
+            Assert.True(run.Shows("Countdown text: 2") && run.Shows("Countdown text: 1"));
+            Assert.False(Bull.enabled || Player.enabled);
+            run.Input("40");
+            Assert.True(Bull.enabled && Player.enabled);
+            Assert.Equal("BULLY", Bull.b_bullType);
+            Assert.True(run.Shows("Badge sprite: BadgeBULLY") && run.Shows("BullFlavour text: BULLY") && Shown("Pip5"));
+            Clean(run);
+        }
+
+        [Fact]
+        public void BullTurnsWarnsChargesAndRecoversLosingStamina()
+        {
+            var run = Arena("60 Vertical=-1");
+            Vector3 bull = Bull.transform.position, player = Player.transform.position;
+            Assert.Equal(Mathf.Atan2(player.y - bull.y, player.x - bull.x) * Mathf.Rad2Deg - 90, Bull.transform.rotation.eulerAngles.z, 2);
+            Until(run, () => Shown("Emotes"));
+            int warned = Engine.Frame;
+            Assert.False(Bull.b_readyCharge);
+            Until(run, () => Bull.b_readyCharge);
+            Assert.InRange(Engine.Frame - warned, 88, 92);
+            Assert.Equal(38f, Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
+            Until(run, () => !Bull.b_readyCharge);
+            Assert.Equal(89.9, Bull.hp_base, 2);
+            Assert.Equal(Vector2.zero, Bull.GetComponent<Rigidbody2D>().velocity);
+            run.Input("30");
+            Assert.InRange(Bull.b_health.transform.localScale.x, 9.2f * 0.899f, 9.1f);
+            Clean(run);
+        }
+
+        [Fact]
+        public void StickMovesAndARollWhileTheBullChargesScoresByDistance()
+        {
+            var run = Arena("30 Horizontal=1");
+            Assert.Equal(-6f, Player.transform.position.x, 1);
+            run.Input("30 Horizontal=-1", "250", "1 ButtonA Vertical=1");
+            Assert.Equal("6", Points);
+            Assert.False(Shown("Pip5"));
+            Assert.Contains(Game.b_audience, a => a.GetComponent<Animator>().GetBool("Flagging"));
+            run.Input("300");
+            Assert.True(Shown("Pip5"));
+            Clean(run);
+        }
+
+        [Fact]
+        public void HitsCostPipsAndPointsUntilGameOverThenStartGoesBack()
+        {
+            var run = Arena("310", "1 ButtonA Vertical=1");
+            Assert.Equal("6", Points);
+            Until(run, () => !Shown("MaxPip5"));
+            Assert.Equal("0", Points);
+            Assert.False(Shown("Pip5"));
+            Assert.True(Shown("MaxPip4") && Player.iv_true && Player.gameObject.layer == 9);
+            run.Input("70");
+            Assert.Equal(8, Player.gameObject.layer);
+            run.Input("3000");
+            Assert.Equal("Game Over!", Run.Get<Text>("GameOverTitle").text);
+            Assert.NotEqual("", Run.Get<Text>("GameOverFlavour").text);
+            Assert.Equal(0, Time.timeScale);
+            run.Input("1 Start");
+            Assert.Equal("StartScreen", run.Scene);
+            Clean(run);
+        }
+
+        [Fact]
+        public void EachDayFromTwoToSevenBringsItsBullType()
+        {
+            var run = Arena();
+            var seen = new List<string>();
+            for (int day = 2; day <= 7; day++)
+            {
+                run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "190");
+                double hp = Bull.hp_base;
+                int drains = 0, stars = 0;
+                bool faded = false, locked = true;
+                Until(run, () => Bull.b_readyCharge);
+                for (int frame = 0; frame < 1200 && Bull.b_readyCharge; frame++)
+                {
+                    run.Input("1");
+                    if (Bull.hp_base < hp && drains++ == 0) stars = Named("Shuriken(Clone)", "g_Hazard").Length;
+                    hp = Bull.hp_base;
+                    faded |= Run.Get<SpriteRenderer>("g_bullSprite").color.a < 1;
+                    locked &= Game.b_playCam.transform.position.x == 0;
+                }
+                seen.Add($"{Bull.b_bullType} drains {drains} stars {stars} faded {faded} fire {Named("Fire(Clone)", "g_Hazard").Length > 0} " +
+                    $"circle {Shown("MagicCircle")} locked {locked} clones {Named("ShadowClone(Clone)", "g_Bull").Length}");
+            }
+            Assert.Equal(new[] {
+                "PEEKABULL drains 1 stars 0 faded True fire False circle False locked False clones 0",
+                "PINBULL drains 4 stars 0 faded False fire False circle False locked False clones 0",
+                "BARBULLKILL drains 1 stars 0 faded False fire True circle False locked False clones 0",
+                "SHINOBULL drains 4 stars 8 faded True fire False circle False locked False clones 0",
+                "ELDIABLO drains 2 stars 0 faded False fire True circle True locked False clones 0",
+                "KAGEBULLSHIN drains 1 stars 8 faded False fire False circle False locked True clones 3" }, seen);
+            Clean(run);
+        }
+
+        [Fact]
+        public void RosesRiseAndGoAndTheFlickerPulses()
+        {
+            var run = Arena("1 ButtonB");
+            string due = Run.Get<SpriteRenderer>("FlauntKey").sprite.name;
+            string token = due == "UP" ? "Vertical=1" : due == "DOWN" ? "Vertical=-1" : due == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
+            run.Input("1 ButtonB " + token);
+            Assert.Equal(9, Named("Rose(Clone)").Length);
+            var alphas = new List<float>();
+            for (int i = 0; i < 12; i++)
+            {
+                if (i == 5) Assert.True(Named("Rose(Clone)").Count(r => r.transform.position.y > 0.5f) == 9);
+                if (i == 7) Assert.Empty(Named("Rose(Clone)"));
+                run.Input("10 ButtonB");
+                alphas.Add(Run.Get<SpriteRenderer>("AnalogPrompt").color.a);
+            }
+            Assert.True(alphas.Min() < 0.2f && alphas.Max() > 0.8f);
+            Clean(run);
+        }
+
+        [Fact]
+        public void DodgePointsGoByDistanceOncePerCharge()
+        {
+            var run = Arena();
+            Game.GetPoints(2.5f, false);
+            Game.GetPoints(1f, false);
+            Assert.Equal("10", Points);
+            Game.ResetPoints();
+            Game.GetPoints(1f, false);
+            Assert.Equal("35", Points);
+            Assert.Equal(6, Game.pt_crowdFavour);
+            Clean(run);
+        }
+
+        [Fact]
+        public void AHitCostsSevenTimesFavourDownToZeroAndAHazardOnlyACurrentPip()
+        {
+            var run = Arena();
+            Game.BonusPoints(100);
+            Game.GetPoints(-1, true);
+            Assert.Equal("65", Points);
+            for (int i = 0; i < 4; i++) Game.GetPoints(-1, true);
+            Assert.Equal("0", Points);
+            Assert.Equal(1, Game.pt_crowdFavour);
+            Spawn(Bull.b_spawnFire, -7, 0);
+            run.Input("2");
+            Assert.False(Shown("Pip5"));
+            Assert.True(Shown("MaxPip5"));
+            Clean(run);
+        }
+
+        [Fact]
+        public void LosingCanShowEachOfTheSixMessages()
+        {
+            var run = Arena();
+            var messages = new HashSet<string>();
+            for (int i = 0; i < 60; i++) { Game.endGame(true); messages.Add(Game.go_flavour.text); }
+            Assert.Equal(6, messages.Count);
+            Clean(run);
+        }
+
+        [Fact]
+        public void SpentPipsComeBackOneCooldownAfterEachRoll()
+        {
+            var run = new Run("MainFile").Input("190");
+            Bull.enabled = false;
+            run.Input("1 ButtonA Vertical=1", "59", "1 ButtonA Vertical=-1", "235");
+            Assert.False(Shown("Pip4") || Shown("Pip5"));
+            run.Input("10");
+            Assert.True(Shown("Pip4") && !Shown("Pip5"));
+            run.Input("60");
+            Assert.True(Shown("Pip5"));
+            Clean(run);
+        }
+
+        [Theory]
+        [InlineData("BULLY", 11.1)]
+        [InlineData("PINBULL", 3.05)]
+        [InlineData("PEEKABULL", 7.28)]
+        [InlineData("BARBULLKILL", 5.67)]
+        [InlineData("SHINOBULL", 3.05)]
+        [InlineData("ELDIABLO", 3.05)]
+        [InlineData("KAGEBULLSHIN", 4.26)]
+        public void EachChargeDrainsTheBullByTypeAndFerocity(string type, double drain)
+        {
+            var run = Arena();
+            Bull.BullInit(type, 1);
+            Bull.Agitate("dodge");
+            Bull.Agitate("dodge");
+            Bull.Recovery(type);
+            Assert.Equal(100 - drain, Bull.hp_base, 2);
+            Clean(run);
+        }
+
+        [Fact]
+        public void FerocityCalmsOverTimeAndAngerAtItsCapRaisesTheChargeForce()
+        {
+            // Ten agitations reach the cap of 5; a calm-down between the ninth and the tenth keeps it below.
+            var run = Arena();
+            for (int i = 0; i < 9; i++) Bull.Agitate("dodge");
+            run.Input("280");
+            Bull.Agitate("dodge");
+            Until(run, () => Bull.b_readyCharge);
+            Assert.Equal(38f, Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
+            Until(run, () => !Bull.b_readyCharge);
+            for (int i = 0; i < 10; i++) Bull.Agitate("dodge");
+            Until(run, () => Bull.b_readyCharge);
+            Assert.Equal(44f, Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
+            Clean(run);
+        }
+
+        [Fact]
+        public void KageBullShinsSecondPhaseMakesFourClonesThatCountDownAsTheyGo()
+        {
+            var run = Arena();
+            Bull.BullInit("KAGEBULLSHIN", 7);
+            Bull.hp_base = 30;
+            Bull.Recovery("KAGEBULLSHIN");
+            run.Input("1");
+            GameObject[] clones = Named("ShadowClone(Clone)", "g_Bull");
+            Assert.Equal(4, clones.Length);
+            Assert.Equal(4, Bull.kgb_cloneCount);
+            clones[0].GetComponent<main_BullCloneBehaviour>().KillOff();
+            run.Input("1");
+            Assert.Equal(3, Bull.kgb_cloneCount);
+            Assert.Equal(3, Named("ShadowClone(Clone)", "g_Bull").Length);
+            run.Input("185");
+            Assert.NotEmpty(Named("ShadowClone(Clone)", "g_Bull"));
+            Assert.All(Named("ShadowClone(Clone)", "g_Bull"), c => Assert.NotEqual(Vector2.zero, c.GetComponent<Rigidbody2D>().velocity));
+            run.Input("60");
+            Assert.Equal(0, Bull.kgb_cloneCount);
+            Clean(run);
+        }
+
+        [Theory]
+        [InlineData(100, 5)]
+        [InlineData(50, 5.5)]
+        [InlineData(10, 6.7)]
+        public void FireBurnsLongerWhenTheBullIsWeakerAndGoesWhenItIsExhausted(double hp, double seconds)
+        {
+            var run = Arena();
+            Bull.enabled = false;
+            Bull.hp_base = hp;
+            GameObject fire = Spawn(Bull.b_spawnFire, 0, -4);
+            run.Input(((int)(seconds * 60) - 3).ToString());
+            Assert.True(fire != null);
+            run.Input("6");
+            Assert.True(fire == null);
+            GameObject second = Spawn(Bull.b_spawnFire, 0, -4);
+            run.Input("1");
+            Assert.True(second != null);
+            Bull.hp_base = 0;
+            run.Input("1");
+            Assert.True(second == null);
+            Clean(run);
+        }
+
+        [Fact]
+        public void HitFlashAndSmokeLastAQuarterSecond()
+        {
+            var run = Arena();
+            GameObject flash = Spawn(Bull.b_spawnHitFX, 0, -4), smoke = Spawn(Bull.b_spawnHitFX, 0, -4);
+            smoke.GetComponent<spfx_flash>().changeToSmoke();
+            run.Input("14");
+            Assert.True(flash != null && smoke != null);
+            run.Input("2");
+            Assert.True(flash == null && smoke == null);
+            Clean(run);
+        }
+    }
+}
