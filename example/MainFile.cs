@@ -123,32 +123,15 @@ namespace Example
             controller.pk_indicator = Renderer("FlourishAimer", -7, 0, player.transform).gameObject;
             controller.sf_flaunt1 = new AudioClip("Flaunt");
 
-            GameObject flourish = Prefab("Flourish");
-            flourish.tag = "g_Flourish";
-            flourish.AddComponent<spfx_flourish>();
-            Renderer(flourish, "Flourish");
-            flourish.AddComponent<Rigidbody2D>();
-            Box(flourish, 0.5f, 0.5f, true);
-            controller.pk_summon = flourish;
+            controller.pk_summon = Flourish(0.5f);
             controller.fx_amHit = Prefab("HitMark");
             Renderer(controller.fx_amHit, "HitMark");
             controller.fx_rose = Sprinkle("Rose");
-            controller.fx_1UP = Sprinkle("1UP");
-            controller.fx_1UP.tag = "g_1UP";
-            controller.fx_fSuccess = Sprinkle("FlauntSuccess");
-            controller.fx_fSuccess.tag = "g_fSuccess";
+            controller.fx_1UP = Sprinkle("1UP", "g_1UP");
+            controller.fx_fSuccess = Sprinkle("FlauntSuccess", "g_fSuccess");
             controller.fx_fSuccess.AddComponent<Animator>();
             controller.fx_fGet = new[] { Sprinkle("fx_flauntUP"), Sprinkle("fx_flauntDOWN"), Sprinkle("fx_flauntLEFT"), Sprinkle("fx_flauntRIGHT") };
             return player;
-        }
-
-        static GameObject Sprinkle(string name)
-        {
-            GameObject go = Prefab(name);
-            go.AddComponent<spfx_sprinkleFX>();
-            Renderer(go, name);
-            go.AddComponent<Rigidbody2D>();
-            return go;
         }
 
         static GameObject Bull(GameObject player)

@@ -78,13 +78,7 @@ namespace Example
             controller.pk_indicator = Renderer("AimIndicator", -4, -2, player.transform).gameObject;
             // The flourish cooldown bar is the bar the manager shows in stage 6.
             controller.pk_bar = manager.tt_flourishBar.gameObject;
-            GameObject flourish = Prefab("Flourish");
-            flourish.tag = "g_Flourish";
-            flourish.AddComponent<spfx_flourish>();
-            Renderer(flourish, "Flourish");
-            flourish.AddComponent<Rigidbody2D>();
-            Box(flourish, 1, 1, true);
-            controller.pk_summon = flourish;
+            controller.pk_summon = Flourish(1);
             controller.sf_flaunt1 = new AudioClip("Flaunt");
             controller.sf_flauntDone = new AudioClip("FlauntDone");
             controller.sf_dodgeRoll = new AudioClip("DodgeRoll");
@@ -97,7 +91,19 @@ namespace Example
             Box(log, 3, 1, true);
         }
 
-        /// <summary>A prefab for the flowers, arrows and success mark a flaunt sends up.</summary>
+        /// <summary>The thrust a flourish sends out: a trigger that moves.</summary>
+        static GameObject Flourish(float size)
+        {
+            GameObject flourish = Prefab("Flourish");
+            flourish.tag = "g_Flourish";
+            flourish.AddComponent<spfx_flourish>();
+            Renderer(flourish, "Flourish");
+            flourish.AddComponent<Rigidbody2D>();
+            Box(flourish, size, size, true);
+            return flourish;
+        }
+
+        /// <summary>A prefab for the roses, flowers, arrows, 1UP and success mark that rise and go.</summary>
         static GameObject Sprinkle(string name, string tag = "Untagged")
         {
             GameObject go = Prefab(name);
