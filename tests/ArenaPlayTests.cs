@@ -4,27 +4,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ArenaScene;
+using static Tests.Run;
+
 namespace Tests
 {
     public class ArenaPlayTests
     {
-        static main_GameController Game => Run.Get<main_GameController>("_MainGame");
-        static main_PlayerController Player => Run.Get<main_PlayerController>("g_Player");
-        static main_BullBehaviour Bull => Run.Get<main_BullBehaviour>("g_Bull");
-        static string Points => Run.Get<Text>("Points").text;
-        static bool Shown(string name) => Run.Get<SpriteRenderer>(name).enabled;
-        static string Sprite(string name) => Run.Get<SpriteRenderer>(name).sprite.name;
-        static GameObject[] Named(string name, string tag = "Untagged") =>
-            GameObject.FindGameObjectsWithTag(tag).Where(g => g.name == name).ToArray();
-
-        /// <summary>The arena once the 3-2-1 countdown is over.</summary>
-        static Run Arena(params string[] input) => new Run("MainFile").Input("200").Input(input);
-
-        static void Clean(Run run) => Assert.DoesNotContain("exception in", run.Output);
-
-        static string Token(string direction) =>
-            direction == "UP" ? "Vertical=1" : direction == "DOWN" ? "Vertical=-1" : direction == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
-
         /// <summary>Holding ButtonB, gives the direction the arrow shows and lets the 0.3 s wait pass, count times.</summary>
         static void Answer(Run run, int count)
         {

@@ -5,29 +5,18 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.ArenaScene;
+using static Tests.Run;
+
 namespace Tests
 {
     public class ArenaTests
     {
-        static main_BullBehaviour Bull => Run.Get<main_BullBehaviour>("g_Bull");
-        static main_PlayerController Player => Run.Get<main_PlayerController>("g_Player");
-        static main_GameController Game => Run.Get<main_GameController>("_MainGame");
-        static string Points => Run.Get<Text>("Points").text;
-        static bool Shown(string name) => Run.Get<SpriteRenderer>(name).enabled;
-
-        /// <summary>The arena once the countdown is over and play has begun.</summary>
-        static Run Arena(params string[] input) => new Run("MainFile").Input("190").Input(input);
-
-        static void Clean(Run run) => Assert.DoesNotContain("exception in", run.Output);
-
         /// <summary>Runs frames until done holds (for at most 20 s).</summary>
         static void Until(Run run, Func<bool> done)
         {
             for (int i = 0; i < 1200 && !done(); i++) run.Input("1");
         }
-
-        static GameObject[] Named(string name, string tag = "Untagged") =>
-            GameObject.FindGameObjectsWithTag(tag).Where(g => g.name == name).ToArray();
 
         static GameObject Spawn(GameObject prefab, float x, float y) =>
             UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
@@ -70,7 +59,7 @@ namespace Tests
         {
             var run = Arena("30 Horizontal=1");
             Assert.Equal(-6f, Player.transform.position.x, 1);
-            run.Input("30 Horizontal=-1", "250", "1 ButtonA Vertical=1");
+            run.Input("30 Horizontal=-1", "240", "1 ButtonA Vertical=1");
             Assert.Equal("6", Points);
             Assert.False(Shown("Pip5"));
             Assert.Contains(Game.b_audience, a => a.GetComponent<Animator>().GetBool("Flagging"));
@@ -82,7 +71,7 @@ namespace Tests
         [Fact]
         public void HitsCostPipsAndPointsUntilGameOverThenStartGoesBack()
         {
-            var run = Arena("310", "1 ButtonA Vertical=1");
+            var run = Arena("300", "1 ButtonA Vertical=1");
             Assert.Equal("6", Points);
             Until(run, () => !Shown("MaxPip5"));
             Assert.Equal("0", Points);

@@ -29,5 +29,12 @@ namespace Tests
         public string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
         public static T Get<T>(string objectName) where T : class => GameObject.Find(objectName).GetComponent<T>();
+        public static bool Shown(string name) => Get<SpriteRenderer>(name).enabled;
+        public static string Sprite(string name) => Get<SpriteRenderer>(name).sprite.name;
+        public static void Clean(Run run) => Assert.DoesNotContain("exception in", run.Output);
+
+        /// <summary>The stick a player pushes for a direction shown on screen.</summary>
+        public static string Token(string direction) =>
+            direction == "UP" ? "Vertical=1" : direction == "DOWN" ? "Vertical=-1" : direction == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
     }
 }

@@ -3,16 +3,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Run;
+
 namespace Tests
 {
     public class StartTests
     {
         static Text Challenge => Run.Get<Text>("CurrentChallenge");
         static int Selected => Run.Get<start_GameController>("_MainGame").b_currentSelect;
-
-        /// <summary>The axis token a player gives for a direction of the practice sequence.</summary>
-        static string Token(string direction) =>
-            direction == "UP" ? "Vertical=1" : direction == "DOWN" ? "Vertical=-1" : direction == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
 
         static string Wrong(string direction) => Token(direction == "UP" ? "DOWN" : "UP");
 

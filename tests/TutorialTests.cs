@@ -138,7 +138,7 @@ namespace Tests
         void Enter()
         {
             string shown = Run.Get<SpriteRenderer>("flaunt").sprite.name;
-            string stick = shown == "UP" ? "Vertical=1" : shown == "DOWN" ? "Vertical=-1" : shown == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
+            string stick = Run.Token(shown);
             run.Input("1 ButtonB " + stick, "20 ButtonB");
         }
 
