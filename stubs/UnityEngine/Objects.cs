@@ -46,7 +46,7 @@ namespace UnityEngine
         internal bool destroyed, isPrefab, keptOnLoad;
         public string tag = "Untagged";
         public int layer;
-        public Transform transform { get; private set; }
+        public Transform transform { get; }
         internal override bool Alive => !destroyed;
 
         /// <summary>Makes an object in the scene.</summary>
@@ -56,26 +56,13 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
             Engine.objects.Add(this);
         }
-        internal GameObject(string name, bool register)
-        {
-            this.name = name;
-            if (register) Engine.objects.Add(this);
-        }
+        public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
 
-        public GameObject gameObject => this;
-
-        public T AddComponent<T>() where T : Component, new()
+        internal Component Attach(Component c)
         {
-            T c = new T();
             c.gameObject = this;
             components.Add(c);
             return c;
-        }
-        internal void Attach(Component c)
-        {
-            c.gameObject = this;
-            if (c is Transform t) transform = t;
-            components.Add(c);
         }
 
         public T GetComponent<T>() where T : class

@@ -274,12 +274,15 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(original.name, true) { tag = original.tag, layer = original.layer };
+            var go = new GameObject(original.name) { tag = original.tag, layer = original.layer };
+            go.transform.localScale = original.transform.localScale;
+            go.transform.rotation = original.transform.rotation;
             map[original] = go;
+            map[original.transform] = go.transform;
             foreach (Component c in original.components)
             {
-                Component copy = c is Transform ? new Transform() : (Component)c.CloneRaw();
-                if (copy is Transform t) { t.localPosition = original.transform.localPosition; t.localScale = original.transform.localScale; t.rotation = original.transform.rotation; }
+                if (c is Transform) continue;
+                var copy = (Component)c.CloneRaw();
                 if (copy is MonoBehaviour m) m.started = false;
                 if (copy is Animator a) a.CopyParameters();
                 go.Attach(copy);
