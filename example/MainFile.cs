@@ -172,15 +172,18 @@ namespace Example
             behaviour.b_spawnHitFX = Prefab("HitFlash");
             behaviour.b_spawnHitFX.AddComponent<spfx_flash>();
             behaviour.b_spawnHitFX.AddComponent<Animator>();
+            Renderer(behaviour.b_spawnHitFX, "HitFlash");
             behaviour.b_spawnFire = Prefab("Fire");
             behaviour.b_spawnFire.tag = "g_Hazard";
             behaviour.b_spawnFire.AddComponent<spfx_fire>();
             behaviour.b_spawnFire.AddComponent<Animator>();
+            Renderer(behaviour.b_spawnFire, "Fire");
             Box(behaviour.b_spawnFire, 0.8f, 0.8f);
             behaviour.b_spawnShuriken = Prefab("Shuriken");
             behaviour.b_spawnShuriken.tag = "g_Hazard";
             behaviour.b_spawnShuriken.AddComponent<spfx_bulletBehav>();
             behaviour.b_spawnShuriken.AddComponent<TrailRenderer>();
+            Renderer(behaviour.b_spawnShuriken, "Shuriken");
             behaviour.b_spawnShuriken.AddComponent<Rigidbody2D>();
             Box(behaviour.b_spawnShuriken, 0.3f, 0.3f);
             GameObject clone = Prefab("ShadowClone");

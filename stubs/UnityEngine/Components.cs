@@ -21,7 +21,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Draws nothing; a change of its sprite or of enabled, as it stands at the end of a frame, is
-    /// written to the console.
+    /// written to the console, and so are a shown copy's appearing and a shown one's destruction.
     /// </summary>
     public class SpriteRenderer : Component
     {
@@ -40,6 +40,20 @@ namespace UnityEngine
             if (!quiet && reportedEnabled != isEnabled) Engine.Line($"{name} {(isEnabled ? "shown" : "hidden")}");
             reportedSprite = shown;
             reportedEnabled = isEnabled;
+        }
+
+        /// <summary>A copy that has just appeared: reported at the end of the frame if it is shown.</summary>
+        internal void Appear()
+        {
+            reportedEnabled = isEnabled;
+            reportedSprite = isEnabled ? null : shown;
+            Engine.redrawn.Add(this);
+        }
+
+        /// <summary>Its object is destroyed: reported if it was shown at the end of the last frame.</summary>
+        internal void Gone()
+        {
+            if (reportedEnabled && reportedSprite != null) Engine.Line(name + " gone");
         }
     }
 

@@ -151,7 +151,11 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Running()) b.Call("Update");
             foreach (MonoBehaviour b in Running()) b.Call("LateUpdate");
 
-            foreach (GameObject go in doomed) go.destroyed = true;
+            foreach (GameObject go in doomed)
+            {
+                if (go.InScene) foreach (Component c in go.components) (c as SpriteRenderer)?.Gone();
+                go.destroyed = true;
+            }
             doomed.Clear();
             objects.RemoveAll(go => go.destroyed);
             Redraw();
@@ -285,6 +289,7 @@ namespace UnityEngine
                 var copy = (Component)c.CloneRaw();
                 if (copy is MonoBehaviour m) m.started = false;
                 if (copy is Animator a) a.CopyParameters();
+                if (copy is SpriteRenderer r) r.Appear();
                 go.Attach(copy);
                 map[c] = copy;
             }
