@@ -106,7 +106,8 @@ namespace Example
             player.AddComponent<Animator>();
             player.AddComponent<Rigidbody2D>();
             Renderer(player, "Torero");
-            Box(player, 1, 1);
+            // Small enough that a dodge closer than crowd favour's 1.67 can be made before they touch.
+            Box(player, 0.4f, 0.4f);
             GameObject effects = Make("g_effects", -7, 0.5f, player.transform);
             effects.AddComponent<Animator>();
             Renderer(effects).enabled = false;
@@ -141,7 +142,7 @@ namespace Example
             bull.layer = 10;
             var behaviour = bull.AddComponent<main_BullBehaviour>();
             bull.AddComponent<Rigidbody2D>();
-            Box(bull, 2.5f, 2.5f);
+            Box(bull, 0.8f, 0.8f);
             GameObject body = Make("g_bullSprite", 7, 0, bull.transform);
             Renderer(body, "Bull");
             body.AddComponent<Animator>();
@@ -152,8 +153,9 @@ namespace Example
             behaviour.b_bullType = "BULLY";
             behaviour.tm_cooldown = new Randomizer { min = 1, max = 3 };
             behaviour.hp_mxStam = 100;
-            behaviour.hp_mxFero = 5;
-            behaviour.hp_calmDiff = 3;
+            // A dodge on each charge (7 to 8 s apart) outpaces the calm, so anger comes by the fourth.
+            behaviour.hp_mxFero = 2;
+            behaviour.hp_calmDiff = 10;
             behaviour.b_lookat = player;
             behaviour.b_flavourScript = Asset("bull_flavour.txt");
             behaviour.b_badgeOptions = Sprites("BadgeBULLY", "BadgePINBULL", "BadgePEEKABULL", "BadgeBARBULLKILL", "BadgeSHINOBULL", "BadgeELDIABLO");
@@ -193,7 +195,7 @@ namespace Example
             Renderer(clone, "Bull");
             clone.AddComponent<Rigidbody2D>();
             clone.AddComponent<Animator>();
-            Box(clone, 2.5f, 2.5f);
+            Box(clone, 0.8f, 0.8f);
             behaviour.kgb_clone = clone;
             return bull;
         }

@@ -64,12 +64,12 @@ public class spfx_flourish : MonoBehaviour
             // the flourish is consumed below.
             if(obj_other.GetComponent<main_BullBehaviour>() != null)
             {
-                bull_script.Stunned(grade, transform.position);
-
                 // Hitting the bull while it is ready to charge adds 200 bonus points on top of the
-                // stun.
+                // stun. It is read before the stun, which clears it.
                 if(bull_script.b_readyCharge == true)
                     game_master.BonusPoints(200);
+
+                bull_script.Stunned(grade, transform.position);
             }
             else if(obj_other.GetComponent<main_BullCloneBehaviour>() != null)
                 obj_other.GetComponent<main_BullCloneBehaviour>().KillOff();

@@ -442,6 +442,7 @@ public class main_GameController : MonoBehaviour {
                         dy_torero[1].GetComponent<SpriteRenderer>().enabled = true;
                         dy_torero[0].transform.position = dy_placement[0].transform.position;
                         dy_actualdoor.sprite = dy_door[0];
+                        dy_analogPrompt.enabled = true;
                         dy_message.enabled = false;
                         NextDay();
                     }
@@ -720,6 +721,7 @@ public class main_GameController : MonoBehaviour {
         } else {
             cd_countingdown = true;
             cd_countdownLeft = 3;
+            tm_deltaTime = 0;
             b_bull.GetComponent<main_BullBehaviour>().enabled = false;
             b_player.GetComponent<main_PlayerController>().enabled = false;
             b_HUDCam.transform.position = new Vector3(30, -10, -10);

@@ -174,9 +174,8 @@ public class main_PlayerController : MonoBehaviour {
             if (sp_regen[0] <= sp_timer && sp_reStamina < sp_mxStamina)
             {
                 sp_reStamina += 1; b_gameCont.updateStamina(sp_reStamina, false);
-                // The shift only runs while i + 1 < sp_cpStamina, so the last slot is never
-                // overwritten by this loop. It only changes when the slot before it reads as
-                // empty, and then both become -1.
+                // The shift only runs while i + 1 < sp_cpStamina; the last live slot is then
+                // emptied (-1), as the loop empties a slot whose follower is empty.
                 for (int i = 0; i < sp_regen.Length; i++)
                 {
                     int _ = i + 1;
@@ -193,6 +192,7 @@ public class main_PlayerController : MonoBehaviour {
                         }
                     }
                 }
+                sp_regen[sp_cpStamina - 1] = -1;
             }
 
             if (sp_mxStamina <= 0)
@@ -228,11 +228,12 @@ public class main_PlayerController : MonoBehaviour {
                     cp_renderer.enabled = false;
 
                     // Dodging while the bull is about to charge earns distance-based points. If
-                    // the controller gave no points, the bull is agitated.
+                    // the controller had given no points yet this charge, the bull is agitated.
                     if (b_bullBehav.b_readyCharge) {
+                        bool _firstDodge = !b_gameCont.gp_pointsGiven;
                         b_gameCont.GetPoints(b_bullBehav.b_dist, false); //Get Points. (Arg: Distance)
                         b_gameCont.DisplayPnts(false, false);
-                        if (!b_gameCont.gp_pointsGiven)
+                        if (_firstDodge)
                         {
                             b_bull.GetComponent<main_BullBehaviour>().Agitate("dodge");
                         }
@@ -602,10 +603,10 @@ public class main_PlayerController : MonoBehaviour {
                     b_rigidbody.AddForce(200 * _dir * -1);
                 }
 
-                // A bull hit costs one max and one current stamina. Max stamina hitting 0 ends the
-                // game in Update, and it only comes back by completing a flaunt.
+                // A bull hit costs one max and one current stamina, never below 0. Max stamina
+                // hitting 0 ends the game in Update, and it only comes back by completing a flaunt.
                 sp_mxStamina -= 1;              //Decrease Max Stamina by 1
-                sp_reStamina -= 1;              //Decrease Stamina by 1
+                if (sp_reStamina > 0) { sp_reStamina -= 1; } //Decrease Stamina by 1
                 iv_true = true;                 //Enable invul
                 iv_timer = 1f;                  //Set Invul Timer
                 b_animationlocked = true;       //Lock Animator change

@@ -86,13 +86,13 @@ namespace Tests
         }
 
         [Fact]
-        public void FlourishStunsTheBullWithABonusAndKnockbackThenTheBarRefillsAndGlows()
+        public void FlourishStunsTheChargingBullWithBothBonusesAndKnockbackThenTheBarRefillsAndGlows()
         {
-            // After its first charge the bull rests by the left wall; the player walks up to it and thrusts.
-            var run = Arena("360", "122 Horizontal=-1", "74 ButtonX");
-            Assert.True(Shown("FlourishAimer"));
+            // ButtonX, held from 5.85 s, is let go as the bull charges at 8.07 s: a NORMAL thrust meets it.
+            var run = Arena("151", "143 ButtonX");
+            Assert.True(Shown("FlourishAimer") && Bull.b_readyCharge);
             run.Input("1", "12");
-            Assert.Equal("80", Points);
+            Assert.Equal("280", Points);
             Assert.NotEqual(Vector2.zero, Bull.GetComponent<Rigidbody2D>().velocity);
             Assert.Single(Named("HitFlash(Clone)"));
             Assert.False(Shown("FlourishGlow") || Shown("FlourishAimer"));
@@ -146,7 +146,9 @@ namespace Tests
             Assert.Equal("PEEKABULL", Bull.b_bullType);
             Assert.True(Bull.enabled && Player.enabled);
             Assert.Contains(Game.b_audience, a => a.GetComponent<Animator>().GetInteger("AudienceType") == 7);
-            run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonB");
+            run.Input("1 key:Delete", "5", "1 ButtonA");
+            Assert.True(Shown("AnalogPrompt"));
+            run.Input("1 Horizontal=1", "1 ButtonB");
             Assert.Equal("PromptQuit", Sprite("DoorMessage"));
             run.Input("1 ButtonA");
             Assert.Equal("StartScreen", run.Scene);

@@ -31,6 +31,11 @@ namespace Tests
             Assert.True(Bull.enabled && Player.enabled);
             Assert.Equal("BULLY", Bull.b_bullType);
             Assert.True(run.Shows("Badge sprite: BadgeBULLY") && run.Shows("BullFlavour text: BULLY") && Shown("Pip5"));
+            // The next day's countdown takes its full second on "3" too.
+            run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "59");
+            Assert.Equal("3", Run.Get<Text>("Countdown").text);
+            run.Input("2");
+            Assert.Equal("2", Run.Get<Text>("Countdown").text);
             Clean(run);
         }
 
@@ -55,16 +60,21 @@ namespace Tests
         }
 
         [Fact]
-        public void StickMovesAndARollWhileTheBullChargesScoresByDistance()
+        public void StickMovesAndACloseRollRaisesTheCrowdsFavourSoTheNextScoresMore()
         {
             var run = Arena("30 Horizontal=1");
             Assert.Equal(-6f, Player.transform.position.x, 1);
-            run.Input("30 Horizontal=-1", "240", "1 ButtonA Vertical=1");
-            Assert.Equal("6", Points);
+            // The bull charges at 8.07 s; stepping aside as it comes, the player rolls 1.27 from it.
+            run.Input("30 Horizontal=-1", "224", "20 Vertical=1", "1 ButtonA Vertical=1");
+            Assert.Equal("19", Points);
+            Assert.Equal(6, Game.pt_crowdFavour);
             Assert.False(Shown("Pip5"));
             Assert.Contains(Game.b_audience, a => a.GetComponent<Animator>().GetBool("Flagging"));
-            run.Input("300");
+            // Across the arena from the bull, the next charge is met the same way, 1.30 from it.
+            run.Input("30", "93 Horizontal=1 Vertical=-1", "246 Horizontal=1", "56");
             Assert.True(Shown("Pip5"));
+            run.Input("21 Vertical=1", "1 ButtonA Vertical=1");
+            Assert.Equal("42", Points);
             Clean(run);
         }
 
@@ -173,6 +183,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ABullHitWithNoStaminaLeftKeepsItAtZero()
+        {
+            // Six rolls from 4 s spend every pip before the bull's charge hits the player at 8.4 s.
+            var run = Arena("40");
+            for (int i = 0; i < 3; i++) run.Input("1 ButtonA Vertical=1", "29", "1 ButtonA Vertical=-1", "29");
+            Assert.False(Shown("Pip0"));
+            run.Input("130");
+            Assert.False(Shown("MaxPip5"));
+            // The first roll's pip, due at 9 s, shows at once.
+            Assert.True(Shown("Pip0"));
+            Clean(run);
+        }
+
+        [Fact]
         public void LosingCanShowEachOfTheSixMessages()
         {
             var run = Arena();
@@ -183,15 +207,15 @@ namespace Tests
         }
 
         [Fact]
-        public void SpentPipsComeBackOneCooldownAfterEachRoll()
+        public void SpentPipsComeBackOneCooldownAfterEachRollInTurn()
         {
             var run = new Run("MainFile").Input("190");
             Bull.enabled = false;
-            run.Input("1 ButtonA Vertical=1", "59", "1 ButtonA Vertical=-1", "235");
-            Assert.False(Shown("Pip4") || Shown("Pip5"));
-            run.Input("10");
+            // Six rolls 50 frames apart spend every pip; a seventh is spent after the first comes back.
+            for (int i = 0; i < 3; i++) run.Input("1 ButtonA Vertical=1", "49", "1 ButtonA Vertical=-1", "49");
+            run.Input("30", "1 ButtonA Vertical=1", "239");
             Assert.True(Shown("Pip4") && !Shown("Pip5"));
-            run.Input("60");
+            run.Input("70");
             Assert.True(Shown("Pip5"));
             Clean(run);
         }
@@ -216,19 +240,35 @@ namespace Tests
         }
 
         [Fact]
-        public void FerocityCalmsOverTimeAndAngerAtItsCapRaisesTheChargeForce()
+        public void DodgingEachChargeAngersTheBullAndItsChargeForceRises()
         {
-            // Ten agitations reach the cap of 5; a calm-down between the ninth and the tenth keeps it below.
             var run = Arena();
-            for (int i = 0; i < 9; i++) Bull.Agitate("dodge");
-            run.Input("280");
+            var speeds = new List<double>();
+            for (int charge = 0; charge < 5; charge++)
+            {
+                Until(run, () => Bull.b_readyCharge);
+                speeds.Add(Math.Round(Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1));
+                run.Input("2");
+                Until(run, () => Bull.b_dist < 3);
+                run.Input("1 ButtonA " + (Player.transform.position.y < 0 ? "Vertical=1" : "Vertical=-1"));
+                Until(run, () => !Bull.b_readyCharge);
+            }
+            Assert.Equal(new[] { 38.0, 38, 38, 38, 44 }, speeds);
+            Clean(run);
+        }
+
+        [Fact]
+        public void FerocityCalmsWhileTheBullIsLeftAlone()
+        {
+            // Three agitations and a fourth would reach the cap of 2; a calm-down between keeps it below.
+            var run = Arena();
+            Bull.tm_nextReady = 100;
+            for (int i = 0; i < 3; i++) Bull.Agitate("dodge");
+            run.Input("720");
             Bull.Agitate("dodge");
+            Bull.tm_nextReady = 0;
             Until(run, () => Bull.b_readyCharge);
             Assert.Equal(38f, Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
-            Until(run, () => !Bull.b_readyCharge);
-            for (int i = 0; i < 10; i++) Bull.Agitate("dodge");
-            Until(run, () => Bull.b_readyCharge);
-            Assert.Equal(44f, Bull.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
             Clean(run);
         }
 
