@@ -7,7 +7,9 @@ namespace Example
         static void TutorialStage()
         {
             HighScore();
-            // Made before the player, so each frame the stage manager's Update runs first.
+            // The player is made before the stage manager, so each frame its Update runs first
+            // and ignores the press that closes a dialogue.
+            GameObject player = Make("Player", -4, -2);
             GameObject game = Make("_MainGame");
             game.AddComponent<AudioSource>();
             var manager = game.AddComponent<tutorial_stageManager>();
@@ -51,7 +53,6 @@ namespace Example
             manager.tt_objects[2].AddComponent<Animator>();
             manager.tt_objects[3].AddComponent<Animator>();
 
-            GameObject player = Make("Player", -4, -2);
             player.tag = "Player";
             player.layer = 8;
             var controller = player.AddComponent<tutorial_playerController>();
@@ -74,8 +75,9 @@ namespace Example
                 controller.sp_maxVisual[i] = Renderer("StaminaSlot" + i, -7 + i * 0.5f, 4);
                 controller.sp_indicator[i] = Renderer("StaminaPip" + i, -7 + i * 0.5f, 4);
             }
-            controller.pk_aimer = Renderer("Aimer", -4, -2, player.transform);
-            controller.pk_indicator = Renderer("AimIndicator", -4, -2, player.transform).gameObject;
+            // As in the arena, the aimer is the indicator's renderer.
+            controller.pk_aimer = Renderer("AimIndicator", -4, -2, player.transform);
+            controller.pk_indicator = controller.pk_aimer.gameObject;
             // The flourish cooldown bar is the bar the manager shows in stage 6.
             controller.pk_bar = manager.tt_flourishBar.gameObject;
             controller.pk_summon = Flourish(1);

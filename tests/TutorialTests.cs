@@ -54,9 +54,12 @@ namespace Tests
         {
             Play(1);
             Assert.Equal(0, Pips());
+            // The press that closed the dialogue was no dodge: two rolls clear the stage.
+            run.Input("1", "1 ButtonA", "30");
+            Assert.Equal(1, m.tt_checkCount);
             Challenge(1);
             Talk();
-            Assert.Equal(2, Pips()); // the press that closes the dialogue rolls too
+            Assert.Equal(3, Pips()); // the press that closes the dialogue does not roll
             Challenge(2);
             Assert.Equal(1, Pips());
             run.Input("600"); // reading stage 3: a refill is due but waits for the challenge
@@ -93,6 +96,7 @@ namespace Tests
                 Assert.Equal(6, m.tt_stgCount);
                 Assert.Equal(at[i], GameObject.Find("Dummy(Clone)").transform.position);
                 Flourish(Walks[i]);
+                Assert.False(p.pk_aimer.enabled);
             }
             Assert.Equal(7, m.tt_stgCount);
             Assert.Null(GameObject.Find("Dummy(Clone)"));
