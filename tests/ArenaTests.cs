@@ -135,9 +135,7 @@ namespace Tests
         public void RosesRiseAndGoAndTheFlickerPulses()
         {
             var run = Arena("1 ButtonB");
-            string due = Run.Get<SpriteRenderer>("FlauntKey").sprite.name;
-            string token = due == "UP" ? "Vertical=1" : due == "DOWN" ? "Vertical=-1" : due == "LEFT" ? "Horizontal=-1" : "Horizontal=1";
-            run.Input("1 ButtonB " + token);
+            run.Input("1 ButtonB " + Token(Sprite("FlauntKey")));
             Assert.Equal(9, Named("Rose(Clone)").Length);
             var alphas = new List<float>();
             for (int i = 0; i < 12; i++)
