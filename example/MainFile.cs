@@ -126,6 +126,7 @@ namespace Example
 
             controller.pk_summon = Flourish(0.5f);
             controller.fx_amHit = Prefab("HitMark");
+            controller.fx_amHit.AddComponent<spfx_flash>();
             Renderer(controller.fx_amHit, "HitMark");
             controller.fx_rose = Sprinkle("Rose");
             controller.fx_1UP = Sprinkle("1UP", "g_1UP");
@@ -180,6 +181,8 @@ namespace Example
             behaviour.b_spawnFire.AddComponent<spfx_fire>();
             behaviour.b_spawnFire.AddComponent<Animator>();
             Renderer(behaviour.b_spawnFire, "Fire");
+            // A body with no velocity: it stays where it falls, and the bull that drops it is not held by it.
+            behaviour.b_spawnFire.AddComponent<Rigidbody2D>();
             Box(behaviour.b_spawnFire, 0.8f, 0.8f);
             behaviour.b_spawnShuriken = Prefab("Shuriken");
             behaviour.b_spawnShuriken.tag = "g_Hazard";

@@ -273,6 +273,7 @@ public class main_BullBehaviour : MonoBehaviour
                     sf_source.PlayOneShot(sf_bullCharge, sf_vol);
 
                     ChargeRegular(b_direction, b_chargeForce);
+                    MeasureDistance();
                 }
                 else
                 {
@@ -305,9 +306,6 @@ public class main_BullBehaviour : MonoBehaviour
             }
             else
             {
-                pt_constantMod = b_gameCont.pt_constantMod;
-                pt_crowdFavour = b_gameCont.pt_crowdFavour;
-
                 tm_charging -= Time.deltaTime;
 
                 // for Peka Bulls
@@ -340,14 +338,7 @@ public class main_BullBehaviour : MonoBehaviour
                     }
                 }
 
-                if (b_gameCont.pt_display)
-                {
-                    b_dist = Mathf.Sqrt(Mathf.Pow(b_playPos.x - transform.position.x, 2) + Mathf.Pow(b_playPos.y - transform.position.y, 2));
-                    // Possible points go up as the bull gets closer to the player; at zero
-                    // distance the float division gives infinity before the int cast.
-                    pt_possPnts = (int)(pt_crowdFavour * pt_constantMod / b_dist);
-                    b_gameCont.ReceivePossPnts(pt_possPnts);
-                }
+                MeasureDistance();
             }
         }
 		
@@ -380,6 +371,22 @@ public class main_BullBehaviour : MonoBehaviour
             hp_base = 0;
         }
 
+    }
+
+    // Measured on the frame a charge begins and on each charging frame after it, so a dodge on
+    // any of them scores by the bull's distance now.
+    void MeasureDistance()
+    {
+        pt_constantMod = b_gameCont.pt_constantMod;
+        pt_crowdFavour = b_gameCont.pt_crowdFavour;
+
+        if (b_gameCont.pt_display)
+        {
+            b_dist = Mathf.Sqrt(Mathf.Pow(b_playPos.x - transform.position.x, 2) + Mathf.Pow(b_playPos.y - transform.position.y, 2));
+            // Possible points go up as the bull gets closer to the player.
+            pt_possPnts = (int)(pt_crowdFavour * pt_constantMod / b_dist);
+            b_gameCont.ReceivePossPnts(pt_possPnts);
+        }
     }
 
     void LateUpdate()

@@ -535,8 +535,7 @@ public class main_GameController : MonoBehaviour {
                 gp_pointsGiven = true;
 
                 // Points grow with crowd favour and shrink with distance, e.g. favour 5, mod 5,
-                // distance 2.5 gives 10 points. A gp_distMod of zero divides to infinity, and the
-                // int cast of that is not a usable score.
+                // distance 2.5 gives 10 points.
                 pt_points = pt_crowdFavour * pt_constantMod / gp_distMod;
                 // The cast truncates toward zero, so 9.9 adds 9. The running total only ever gains
                 // whole points.

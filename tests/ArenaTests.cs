@@ -70,11 +70,11 @@ namespace Tests
             Assert.Equal(6, Game.pt_crowdFavour);
             Assert.False(Shown("Pip5"));
             Assert.Contains(Game.b_audience, a => a.GetComponent<Animator>().GetBool("Flagging"));
-            // Across the arena from the bull, the next charge is met the same way, 1.30 from it.
+            // Across the arena from the bull, the next charge is met the same way, 1.41 from it.
             run.Input("30", "93 Horizontal=1 Vertical=-1", "246 Horizontal=1", "56");
             Assert.True(Shown("Pip5"));
-            run.Input("21 Vertical=1", "1 ButtonA Vertical=1");
-            Assert.Equal("42", Points);
+            run.Input("20 Vertical=1", "1 ButtonA Vertical=1");
+            Assert.Equal("40", Points);
             Clean(run);
         }
 
@@ -87,8 +87,10 @@ namespace Tests
             Assert.Equal("0", Points);
             Assert.False(Shown("Pip5"));
             Assert.True(Shown("MaxPip4") && Player.iv_true && Player.gameObject.layer == 9);
+            Assert.Single(Named("HitMark(Clone)"));
             run.Input("70");
             Assert.Equal(8, Player.gameObject.layer);
+            Assert.Empty(Named("HitMark(Clone)"));
             run.Input("3000");
             Assert.Equal("Game Over!", Run.Get<Text>("GameOverTitle").text);
             Assert.NotEqual("", Run.Get<Text>("GameOverFlavour").text);
@@ -132,6 +134,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ALevelShinobullChargesShurikenLeaveTheWallAndFly()
+        {
+            var run = Arena();
+            for (int day = 2; day <= 5; day++) run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "190");
+            Assert.Equal("SHINOBULL", Bull.b_bullType);
+            Until(run, () => Named("Shuriken(Clone)", "g_Hazard").Length == 8);
+            Vector3 thrown = Named("Shuriken(Clone)", "g_Hazard")[0].transform.position;
+            run.Input("20");
+            // The three thrown into the wall hit it; the other five fly off.
+            GameObject[] flying = Named("Shuriken(Clone)", "g_Hazard");
+            Assert.Equal(5, flying.Length);
+            Assert.All(flying, s => Assert.True(Vector3.Distance(s.transform.position, thrown) > 1.5f));
+            Clean(run);
+        }
+
+        [Fact]
         public void RosesRiseAndGoAndTheFlickerPulses()
         {
             var run = Arena("1 ButtonB");
@@ -160,6 +178,16 @@ namespace Tests
             Game.GetPoints(1f, false);
             Assert.Equal("35", Points);
             Assert.Equal(6, Game.pt_crowdFavour);
+            Clean(run);
+        }
+
+        [Fact]
+        public void ARollOnTheFirstChargingFrameScoresByTheBullsDistance()
+        {
+            // The charge begins at 8.07 s with the bull 14 from the player: favour 5 x 5 / 14.
+            var run = Arena("284", "1 ButtonA Vertical=1");
+            Assert.Equal(14f, Bull.b_dist, 1);
+            Assert.Equal("1", Points);
             Clean(run);
         }
 

@@ -220,8 +220,12 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     GameObject ga = a.gameObject, gb = b.gameObject;
                     if (ga == gb || Physics2D.Ignores(ga.layer, gb.layer)) continue;
-                    if (ga.GetComponent<Rigidbody2D>() == null && gb.GetComponent<Rigidbody2D>() == null) continue;
-                    if (!Overlap(a, b, out Vector2 normal)) continue;
+                    Rigidbody2D ra = ga.GetComponent<Rigidbody2D>(), rb = gb.GetComponent<Rigidbody2D>();
+                    if (ra == null && rb == null) continue;
+                    if (!Overlap(a, b, out Vector2 normal, out float depth)) continue;
+                    // A box with no body is solid to a body: the body goes back out along the normal.
+                    if (!a.isTrigger && !b.isTrigger && (ra == null || rb == null))
+                        PushOut(ra ?? rb, ra != null ? normal : normal * -1f, depth);
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) entered.Add((a, b, normal));
                 }
@@ -253,13 +257,22 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Whether two boxes overlap; normal is the side of b that a touches, pointing at a.</summary>
-        static bool Overlap(Collider2D a, Collider2D b, out Vector2 normal)
+        /// <summary>Moves a body depth along the normal, so it just touches the box, and drops its velocity into the box.</summary>
+        static void PushOut(Rigidbody2D body, Vector2 normal, float depth)
+        {
+            body.transform.position += (Vector3)(normal * depth);
+            float into = body.velocity.x * normal.x + body.velocity.y * normal.y;
+            if (into < 0) body.velocity -= normal * into;
+        }
+
+        /// <summary>Whether two boxes overlap; normal is the side of b that a touches, pointing at a, and depth how far they overlap along it.</summary>
+        static bool Overlap(Collider2D a, Collider2D b, out Vector2 normal, out float depth)
         {
             normal = Vector2.zero;
             Vector2 sa = a is BoxCollider2D ba ? ba.size : Vector2.zero, sb = b is BoxCollider2D bb ? bb.size : Vector2.zero;
             Vector3 d = a.transform.position - b.transform.position;
             float ox = (sa.x + sb.x) / 2 - Math.Abs(d.x), oy = (sa.y + sb.y) / 2 - Math.Abs(d.y);
+            depth = Math.Min(ox, oy);
             if (ox <= 0 || oy <= 0) return false;
             normal = ox < oy ? new Vector2(d.x < 0 ? -1 : 1, 0) : new Vector2(0, d.y < 0 ? -1 : 1);
             return true;
