@@ -15,6 +15,9 @@ namespace Tests
         /// <summary>The arena once the 3-2-1 countdown is over.</summary>
         public static Run Arena(params string[] input) => new Run("MainFile").Input("200").Input(input);
 
+        /// <summary>Ends the day with key:Delete, opens the day-end screen and goes through the door.</summary>
+        public static readonly string[] NextDay = { "1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA" };
+
         public static GameObject[] Named(string name, string tag = "Untagged") =>
             GameObject.FindGameObjectsWithTag(tag).Where(g => g.name == name).ToArray();
     }

@@ -162,7 +162,7 @@ namespace Tests
             string score = Points;
             Assert.NotEqual("0", score);
             Game.b_day = 7;
-            run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA");
+            run.Input(NextDay);
             Assert.Equal("CreditScreen", run.Scene);
             Assert.True(run.Shows("Score text: " + score));
             Clean(run);

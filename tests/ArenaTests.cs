@@ -32,7 +32,7 @@ namespace Tests
             Assert.Equal("BULLY", Bull.b_bullType);
             Assert.True(run.Shows("Badge sprite: BadgeBULLY") && run.Shows("BullFlavour text: BULLY") && Shown("Pip5"));
             // The next day's countdown takes its full second on "3" too.
-            run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "59");
+            run.Input(NextDay).Input("59");
             Assert.Equal("3", Run.Get<Text>("Countdown").text);
             run.Input("2");
             Assert.Equal("2", Run.Get<Text>("Countdown").text);
@@ -107,7 +107,7 @@ namespace Tests
             var seen = new List<string>();
             for (int day = 2; day <= 7; day++)
             {
-                run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "190");
+                run.Input(NextDay).Input("190");
                 double hp = Bull.hp_base;
                 int drains = 0, stars = 0;
                 bool faded = false, locked = true;
@@ -137,7 +137,7 @@ namespace Tests
         public void ALevelShinobullChargesShurikenLeaveTheWallAndFly()
         {
             var run = Arena();
-            for (int day = 2; day <= 5; day++) run.Input("1 key:Delete", "5", "1 ButtonA", "1 Horizontal=1", "1 ButtonA", "190");
+            for (int day = 2; day <= 5; day++) run.Input(NextDay).Input("190");
             Assert.Equal("SHINOBULL", Bull.b_bullType);
             Until(run, () => Named("Shuriken(Clone)", "g_Hazard").Length == 8);
             Vector3 thrown = Named("Shuriken(Clone)", "g_Hazard")[0].transform.position;
