@@ -296,7 +296,7 @@ public class main_BullBehaviour : MonoBehaviour
             }
         }
 		// else if bull is already charging
-        else
+        else if (b_readyCharge)
         {
             if (tm_charging <= 0)
             {
@@ -496,11 +496,12 @@ public class main_BullBehaviour : MonoBehaviour
 
             }
 
-            // A stunned bull sliding into a wall stops there rather than bouncing.
+            // A stunned bull sliding into a wall stops there rather than bouncing or recovering.
             if (b_wasStunned)
             {
                 b_rigidbody.velocity = new Vector2(0, 0);
                 b_wasStunned = false;
+                return;
             }
             
 			//bouncy bull bounces
@@ -752,7 +753,7 @@ public class main_BullBehaviour : MonoBehaviour
             kgb_clones.Clear();
 
             // randomize the same clone as the real bull bull
-            int specialPlace = Random.Range(1,4);
+            int specialPlace = Random.Range(1,5);
 
 			// create clones
             for (int i = 1; i < kgb_spawnSpots.Length; i++)

@@ -44,8 +44,9 @@ public class main_BullCloneBehaviour : MonoBehaviour {
 
     void OnCollisionEnter2D (Collision2D collided)
     {
-        // Hitting a wall heals the real bull by 0.5; hitting a flourish does not.
-        if (collided.collider.tag == "g_Border" || collided.collider.tag == "g_Flourish")
+        // Hitting a wall heals the real bull by 0.5; hitting a flourish does not. A clone already
+        // killed off (disabled) counts no second contact in the same step.
+        if (enabled && (collided.collider.tag == "g_Border" || collided.collider.tag == "g_Flourish"))
         {
 
             if (collided.collider.tag == "g_Border")
@@ -86,6 +87,9 @@ public class main_BullCloneBehaviour : MonoBehaviour {
     // dissapear with a lot of visual effects
     public void KillOff()
     {
+        if (!enabled) return;
+        enabled = false;
+
         //decrease clone count
         GameObject.Find("g_Bull").GetComponent<main_BullBehaviour>().kgb_cloneCount -= 1;
 

@@ -472,13 +472,14 @@ public class main_PlayerController : MonoBehaviour {
 
         if (iv_true == true)
         {
-            // Once the timer reaches zero the else branch always runs, because the value is at
-            // most 0.01 there, so invulnerability ends one physics step after the timer runs out.
+            // Once the timer reaches zero the else branch runs, because the value is at most 0.01
+            // there, so invulnerability ends one physics step after the timer runs out. A finished
+            // flaunt's has no timer and holds while flaunting.
             if (iv_timer > 0)
             {
                 iv_timer -= Time.deltaTime;
             }
-            else if (iv_timer <= 0.01f)
+            else if (iv_timer <= 0.01f && !fl_flaunting)
             {
                 cancelInvul();
             }
@@ -841,8 +842,7 @@ public class main_PlayerController : MonoBehaviour {
                 fl_count++;
                 fl_image.enabled = false;
                 // A finished flaunt grants invulnerability and the invul layer until flauntExit
-                // clears them when ButtonB is released. iv_timer is not set here, so FixedUpdate
-                // ends it at once if the timer is already zero.
+                // clears them when ButtonB is released.
                 iv_true = true;
                 gameObject.layer = 9;
                 for (int i = 0; i < fl_sequenceBase + sp_mxStamina; i++) //Add roses based on how many button inputs were correct

@@ -63,6 +63,7 @@ namespace Tests
                 Assert.True(Shown("FlauntKey"));
                 Answer(run, 1);
                 Assert.False(Shown("FlauntKey"));
+                Assert.Equal(9, Player.gameObject.layer); // untouchable while ButtonB is still held
                 Assert.Equal(total, Points);
             }
             Assert.Empty(Named("1UP(Clone)", "g_1UP"));

@@ -266,6 +266,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AStunnedBullSlidesToTheWallAndStopsThereWithoutEndingACharge()
+        {
+            var run = Arena();
+            Bull.transform.position = new Vector3(8, 0, 0);
+            Bull.Stunned("PERFECT", new Vector3(-1, 0, 0));
+            run.Input("60");
+            Assert.Equal(100, Bull.hp_base);
+            Assert.Equal(Vector2.zero, Bull.GetComponent<Rigidbody2D>().velocity);
+            Assert.InRange(Bull.tm_nextReady, 1.9f, 2.1f);
+            Clean(run);
+        }
+
+        [Fact]
         public void DodgingEachChargeAngersTheBullAndItsChargeForceRises()
         {
             var run = Arena();
@@ -318,6 +331,9 @@ namespace Tests
             Assert.All(Named("ShadowClone(Clone)", "g_Bull"), c => Assert.NotEqual(Vector2.zero, c.GetComponent<Rigidbody2D>().velocity));
             run.Input("60");
             Assert.Equal(0, Bull.kgb_cloneCount);
+            // An exhausted bull makes no more clones.
+            run.Input("1 key:Delete", "1");
+            Assert.Empty(Named("ShadowClone(Clone)", "g_Bull"));
             Clean(run);
         }
 
