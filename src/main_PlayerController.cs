@@ -261,15 +261,15 @@ public class main_PlayerController : MonoBehaviour {
                         prepareFlauntSeq(b_capeType.PowerUp.Flaunt, _);
                     }
                 }
-                // Checked every frame while flaunting, so a held direction is read again on the
-                // following frames. Which input is accepted depends on the FlauntInput state,
-                // which Reset/Correct/Wrong change after the fl_wait timers run out.
+                // Checked every frame while flaunting, one direction a frame, so a held direction is
+                // read again on the following frames. Which input is accepted depends on the
+                // FlauntInput state, which Reset/Correct/Wrong change after the fl_wait timers run out.
                 if (fl_flaunting && fl_check.CheckInput == "NOINPUT")
                 {
                     if (b_vertical > 0) flauntSequence("UP");
-                    if (b_vertical < 0) flauntSequence("DOWN");
-                    if (b_horizontal < 0) flauntSequence("LEFT");
-                    if (b_horizontal > 0) flauntSequence("RIGHT");
+                    else if (b_vertical < 0) flauntSequence("DOWN");
+                    else if (b_horizontal < 0) flauntSequence("LEFT");
+                    else if (b_horizontal > 0) flauntSequence("RIGHT");
                 }
 
                 if (Input.GetButtonUp("ButtonB"))

@@ -67,8 +67,8 @@ public class temp_flaunt : MonoBehaviour
         }
 
         #region Scan for inputs
-        // Directions are read only when InputReady is true. Each result turns InputReady off for
-        // 0.3 seconds, so a held key is not counted every frame.
+        // Directions are read only when InputReady is true, one a frame. Each result turns
+        // InputReady off for 0.3 seconds, so a held key is not counted every frame.
         if(SequenceReady == true && InputReady == true)
         {
             float t_KeyHorizontal = Input.GetAxisRaw("Horizontal");
@@ -77,13 +77,13 @@ public class temp_flaunt : MonoBehaviour
             if(t_KeyHorizontal < 0)
                 ContinueSequence("LEFT");
             
-            if(t_KeyHorizontal > 0)
+            else if(t_KeyHorizontal > 0)
                 ContinueSequence("RIGHT");
             
-            if(t_KeyVertical < 0)
+            else if(t_KeyVertical < 0)
                 ContinueSequence("DOWN");
             
-            if(t_KeyVertical > 0)
+            else if(t_KeyVertical > 0)
                 ContinueSequence("UP");
         }
         #endregion

@@ -383,15 +383,15 @@ public class tutorial_playerController : MonoBehaviour
                     {
                         flauntInput("UP");
                     }
-                    if(b_vertical < 0)
+                    else if(b_vertical < 0)
                     {
                         flauntInput("DOWN");
                     }
-                    if(b_horizontal < 0) 
+                    else if(b_horizontal < 0) 
                     {
                         flauntInput("LEFT");
                     }
-                    if(b_horizontal > 0)
+                    else if(b_horizontal > 0)
                     {
                         flauntInput("RIGHT");
                     }
