@@ -773,9 +773,8 @@ public class tutorial_playerController : MonoBehaviour
 
         if (tt_stage >= 2)
         {
-            // Stamina never falls below 1 here, yet the indicator at the current index is still
-            // hidden and a refill timer is still queued.
-            if (sp_reStamina > 1)
+            // Each roll spends a point, down to 0, hides its indicator and queues a refill timer.
+            if (sp_reStamina > 0)
             {
                 sp_reStamina --;
             }
@@ -973,11 +972,11 @@ public class tutorial_playerController : MonoBehaviour
         }
         
         // The animation chosen faces back toward (0, -2). Inside the central band the player walks
-        // straight up or down; outside it the diagonal depends on which side of y = 0 the player
+        // straight up or down; outside it the diagonal depends on which side of y = -2 the player
         // is on.
         if (transform.position.x < 2 && transform.position.x > -2)
         {
-            if (transform.position.y >= 0)
+            if (transform.position.y > -2)
             {
                 b_animator.SetInteger("Actions", 5);
             }
@@ -986,7 +985,7 @@ public class tutorial_playerController : MonoBehaviour
                 b_animator.SetInteger("Actions", 2);
             }
         }
-        else if (transform.position.y >= 0)
+        else if (transform.position.y > -2)
         {
             b_animator.SetInteger("Actions", 4);
         }

@@ -60,11 +60,12 @@ namespace Tests
             Challenge(1);
             Talk();
             Assert.Equal(3, Pips()); // the press that closes the dialogue does not roll
+            run.Input("1", "1 ButtonA", "60");
             Challenge(2);
-            Assert.Equal(1, Pips());
+            Assert.Equal(0, Pips()); // a roll of its own spent one more: the last point goes too
             run.Input("600"); // reading stage 3: a refill is due but waits for the challenge
             Assert.True(p.sp_regen[0] < 0);
-            Assert.Equal(1, Pips());
+            Assert.Equal(0, Pips());
             Talk();
             Challenge(3);
             Assert.Equal(3, Pips());
