@@ -164,7 +164,7 @@ public class main_BullBehaviour : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Delete)) KillTheBull();
 
         //flip walk animation vertically
-        if (((Vector2)(b_playPos - transform.position)).y > 0)
+        if ((b_playPos - transform.position).y > 0)
         {
             b_animator.SetBool("FacingUp", true);
         }
@@ -236,7 +236,7 @@ public class main_BullBehaviour : MonoBehaviour
             // shown through flipX instead.
             b_spriteholder.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 
-            if (((Vector2)(b_playPos - transform.position)).x <= 0)
+            if ((b_playPos - transform.position).x <= 0)
             {
                 b_sprite.flipX = false;
                 b_sweat.flipX = false;
@@ -475,7 +475,7 @@ public class main_BullBehaviour : MonoBehaviour
 				//make some kunais for funsies
                 for (int k = 0; k < 8; k++)
                 {
-                    GameObject tempShuriken = Instantiate(b_spawnShuriken, transform.position, Quaternion.identity) as GameObject;
+                    GameObject tempShuriken = Instantiate(b_spawnShuriken, transform.position, Quaternion.identity);
                     Vector2 spawnPlace = new Vector2(transform.position.x, transform.position.y);
 
                     // The eight compass directions, 45 degrees apart; the starting position
@@ -725,7 +725,7 @@ public class main_BullBehaviour : MonoBehaviour
         if (kgb_currentPhase != 1)
         {
 			// poofs leftovers of kage
-            GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity) as GameObject;
+            GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity);
 			//create an animation for poof
             tempSmoke.GetComponent<spfx_flash>().changeToSmoke();
 
@@ -738,7 +738,7 @@ public class main_BullBehaviour : MonoBehaviour
             //make squad of clones
             for (int i = 1; i < kgb_spawnSpots.Length; i++)
             {
-                kgb_clones.Add(Instantiate(kgb_clone, kgb_spawnSpots[i], Quaternion.identity) as GameObject);
+                kgb_clones.Add(Instantiate(kgb_clone, kgb_spawnSpots[i], Quaternion.identity));
                 kgb_cloneCount++;
                 kgb_phaseClear = false;
             }
@@ -761,17 +761,17 @@ public class main_BullBehaviour : MonoBehaviour
                 // spaawn the real boy so theres no enemies in one place
                 if (i == specialPlace)
                 {
-                    GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity) as GameObject;
-                    GameObject tempSmoke2 = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity) as GameObject;
+                    GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity);
+                    GameObject tempSmoke2 = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity);
                     tempSmoke.GetComponent<spfx_flash>().changeToSmoke();
                     tempSmoke2.GetComponent<spfx_flash>().changeToSmoke();
                     transform.position = kgb_spawnSpots[i];
                 }
                 else
                 {
-                    GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity) as GameObject;
+                    GameObject tempSmoke = Instantiate(b_spawnHitFX, transform.position, Quaternion.identity);
                     tempSmoke.GetComponent<spfx_flash>().changeToSmoke();
-                    kgb_clones.Add(Instantiate(kgb_clone, kgb_spawnSpots[i], Quaternion.identity) as GameObject);
+                    kgb_clones.Add(Instantiate(kgb_clone, kgb_spawnSpots[i], Quaternion.identity));
                 }
             }
         }

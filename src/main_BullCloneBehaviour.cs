@@ -26,7 +26,7 @@ public class main_BullCloneBehaviour : MonoBehaviour {
         pp_player = GameObject.Find("g_Player");
 
         //prepare
-        GameObject tempSmoke = Instantiate(b_smoke, transform.position, Quaternion.identity) as GameObject;
+        GameObject tempSmoke = Instantiate(b_smoke, transform.position, Quaternion.identity);
         tempSmoke.GetComponent<spfx_flash>().changeToSmoke();
     }
 	
@@ -94,7 +94,7 @@ public class main_BullCloneBehaviour : MonoBehaviour {
         GameObject.Find("g_Bull").GetComponent<main_BullBehaviour>().kgb_cloneCount -= 1;
 
         //make some cool smoke
-        GameObject tempSmoke = Instantiate(b_smoke, transform.position, Quaternion.identity) as GameObject;
+        GameObject tempSmoke = Instantiate(b_smoke, transform.position, Quaternion.identity);
         tempSmoke.GetComponent<spfx_flash>().changeToSmoke();
 
         //destroy         

@@ -140,7 +140,7 @@ public class main_GameController : MonoBehaviour {
         //grab transforms
         pt_fxobject = b_player.GetComponent<Transform>().FindChild("g_effects");
         pt_effects = pt_fxobject.GetComponent<Animator>();
-        pt_spritefx = (SpriteRenderer)pt_fxobject.GetComponent<SpriteRenderer>();
+        pt_spritefx = pt_fxobject.GetComponent<SpriteRenderer>();
 
         pt_crowdFavour = 5;
         pt_constantMod = 5;

@@ -584,7 +584,7 @@ public class main_PlayerController : MonoBehaviour {
         {
             if (collided.collider.tag == "g_Bull") //If Bull Hit:
             {
-                GameObject amHit = Instantiate(fx_amHit, transform.position, Quaternion.identity) as GameObject;
+                GameObject amHit = Instantiate(fx_amHit, transform.position, Quaternion.identity);
                 amHit.GetComponent<SpriteRenderer>().color = new Vector4(1f, 0f, 0f, 1f);
 
                 amHit.transform.localScale = new Vector3(1.6f,1.6f,1f);
@@ -926,7 +926,7 @@ public class main_PlayerController : MonoBehaviour {
     void flourishBegin(string grade, Vector2 poke_direction)
     {
         poke_direction.Normalize();
-        GameObject _poke = Instantiate(pk_summon, transform.position, Quaternion.identity) as GameObject;
+        GameObject _poke = Instantiate(pk_summon, transform.position, Quaternion.identity);
         _poke.GetComponent<spfx_flourish>().Init(grade, poke_direction);
         _poke.GetComponent<Rigidbody2D>().AddForce(poke_direction * 200);
 

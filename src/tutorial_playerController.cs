@@ -830,7 +830,7 @@ public class tutorial_playerController : MonoBehaviour
     {
         poke_direction.Normalize();
         
-        GameObject ins_flourish = Instantiate(pk_summon, transform.position, Quaternion.identity) as GameObject;
+        GameObject ins_flourish = Instantiate(pk_summon, transform.position, Quaternion.identity);
         ins_flourish.GetComponent<spfx_flourish>().Init(grade, poke_direction);
         ins_flourish.GetComponent<Rigidbody2D>().AddForce(poke_direction * 200);
         
