@@ -507,9 +507,9 @@ public class main_GameController : MonoBehaviour {
             if(pt_fxtime > 0) {
                 pt_fxtime -= Time.deltaTime;
 
-                Vector3 rotat = pt_fxobject.transform.position;
-                rotat.y += 0.5f * Time.deltaTime;
-                pt_fxobject.transform.position = rotat;
+                Vector3 fxPosition = pt_fxobject.transform.position;
+                fxPosition.y += 0.5f * Time.deltaTime;
+                pt_fxobject.transform.position = fxPosition;
                 pt_fxobject.transform.localScale = new Vector3(2, 2, 1);
             } else
             {

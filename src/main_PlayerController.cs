@@ -178,16 +178,16 @@ public class main_PlayerController : MonoBehaviour {
                 // emptied (-1), as the loop empties a slot whose follower is empty.
                 for (int i = 0; i < sp_regen.Length; i++)
                 {
-                    int _ = i + 1;
-                    if (_ < sp_cpStamina)
+                    int _next = i + 1;
+                    if (_next < sp_cpStamina)
                     {
-                        if (sp_regen[_] > 0)
+                        if (sp_regen[_next] > 0)
                         {
-                            sp_regen[i] = sp_regen[_];
+                            sp_regen[i] = sp_regen[_next];
                         }
                         else
                         {
-                            sp_regen[_] = -1;
+                            sp_regen[_next] = -1;
                             sp_regen[i] = -1;
                         }
                     }
@@ -255,10 +255,10 @@ public class main_PlayerController : MonoBehaviour {
                         fl_flaunting = true;
                         // Only the power-up path picks a direction pair; otherwise -1 is passed,
                         // and the normal four-direction path ignores it.
-                        int _ = -1;
+                        int _choose = -1;
                         if (b_capeType.PowerUp.Flaunt)
-                            _ = Random.Range(1, 7);
-                        prepareFlauntSeq(b_capeType.PowerUp.Flaunt, _);
+                            _choose = Random.Range(1, 7);
+                        prepareFlauntSeq(b_capeType.PowerUp.Flaunt, _choose);
                     }
                 }
                 // Checked every frame while flaunting, one direction a frame, so a held direction is
@@ -780,16 +780,16 @@ public class main_PlayerController : MonoBehaviour {
 
 
             //Sequence & Indicators:
-                int _1 = 1;
-                int _para = 0;
+                int _next = 1;
+                int _current = 0;
                 // Shifts the array left by one, then marks the emptied last slot "DONE".
                 for (int i = 0; i < fl_sequence.Length; i++)
                 {
-                    if (_1 <= fl_sequence.Length)
+                    if (_next <= fl_sequence.Length)
                     {
-                        fl_sequence[_para] = fl_sequence[_1];
-                        _para = i;
-                        _1 = _para + 1;
+                        fl_sequence[_current] = fl_sequence[_next];
+                        _current = i;
+                        _next = _current + 1;
 
                     }
                 }
@@ -993,7 +993,7 @@ public class main_PlayerController : MonoBehaviour {
             fl_imageNxt.enabled = false;
             //STAMINA CAP:
             int _curMax = sp_mxStamina;
-            int _curMaxs = sp_reStamina;
+            int _curStamina = sp_reStamina;
             if (sp_mxStamina < sp_cpStamina)
             {
                 // Grows max stamina up to the cap. _curMax is taken before the loop because the
@@ -1014,7 +1014,7 @@ public class main_PlayerController : MonoBehaviour {
             {
                 // The loop count uses the current max minus the starting stamina, so current
                 // stamina ends equal to max.
-                for (int i = 0; i < sp_mxStamina - _curMaxs; i++)
+                for (int i = 0; i < sp_mxStamina - _curStamina; i++)
                 {
                     sp_reStamina++;
                     b_gameCont.updateStamina(sp_reStamina, false);
