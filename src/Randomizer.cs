@@ -11,8 +11,6 @@ public class Randomizer
     public int Calculate()
     {
 		//range generator
-        int toReturn = Random.Range(min, max);
-		//return randomized number
-        return toReturn;
+        return Random.Range(min, max);
     }
 }

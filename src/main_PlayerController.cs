@@ -299,15 +299,13 @@ public class main_PlayerController : MonoBehaviour {
                     //LockOnClosest:
                     GameObject[] _bulls = GameObject.FindGameObjectsWithTag("g_Bull");
                     float _dist = 999;
-                    System.Collections.Generic.List<GameObject> _TarCan = new System.Collections.Generic.List<GameObject>();
-                    foreach (GameObject _theBull in _bulls) { _TarCan.Add(_theBull); }
-                    for (int i = 0; i < _TarCan.Count; i++)
+                    for (int i = 0; i < _bulls.Length; i++)
                     {
-                        float _dist2 = Vector3.Distance(transform.position, _TarCan[i].transform.position);
+                        float _dist2 = Vector3.Distance(transform.position, _bulls[i].transform.position);
                         if (_dist2 < _dist)
                         {
                             _dist = _dist2;
-                            fl_aiming = _TarCan[i];
+                            fl_aiming = _bulls[i];
                         }
                     }
 
@@ -732,10 +730,8 @@ public class main_PlayerController : MonoBehaviour {
         // Only a full four-direction sequence (length 9) can get this fixed eight-entry one.
         if (_length == 9 && _power == 5) //If Penguin Power It is. Triple Amount!
         {
-            System.Collections.Generic.List<string> _strg = new System.Collections.Generic.List<string>(_length);
-            _strg.Add("UP"); _strg.Add("UP"); _strg.Add("DOWN"); _strg.Add("DOWN"); _strg.Add("LEFT"); _strg.Add("RIGHT");
-            _strg.Add("LEFT"); _strg.Add("RIGHT");
-            _sequ = _strg;
+            _sequ.Add("UP"); _sequ.Add("UP"); _sequ.Add("DOWN"); _sequ.Add("DOWN"); _sequ.Add("LEFT"); _sequ.Add("RIGHT");
+            _sequ.Add("LEFT"); _sequ.Add("RIGHT");
         }
         else
         {

@@ -204,9 +204,7 @@ public class tutorial_playerController : MonoBehaviour
             for (var i = 0; i < sp_regen.Length; i++)
             {
                 var n = i + 1;
-                // The bound 6 matches the array length set in Start, so slot 5 is never read past
-                // the end. If the stamina maximum changes, this literal has to change with it.
-                if (n < 6)
+                if (n < sp_regen.Length)
                 {
                     if (sp_regen[n] > 0)
                     {
@@ -756,11 +754,10 @@ public class tutorial_playerController : MonoBehaviour
     void dodgeRoll()
     {
         var dir = new Vector2(b_horizontal, b_vertical);
-        var zero = new Vector2(0, 0);
         
         // With no direction held, a random direction from integer components in -5..4 is picked.
         // If both are 0, Normalize leaves a zero vector and the roll has no push.
-        if (dir == zero)
+        if (dir == Vector2.zero)
         {
             dir.x = Random.Range (-5, 5);
             dir.y = Random.Range (-5, 5);
